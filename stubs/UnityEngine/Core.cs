@@ -147,7 +147,10 @@ namespace UnityEngine
             }
         }
 
-        private static void Call(Component component, string message, params object[] args) => component.GetType().GetMethod(message, Members)?.Invoke(component, args);
+        private static void Call(Component component, string message, params object[] args)
+        {
+            component.GetType().GetMethod(message, Members)?.Invoke(component, args);
+        }
 
         private static void StepPhysics()
         {
@@ -236,9 +239,9 @@ namespace UnityEngine
     {
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
 
-        public float orthographicSize { get; set; } = 5;
-        public int pixelWidth { get; set; } = 800;
-        public int pixelHeight { get; set; } = 450;
+        public float orthographicSize { get; } = 5;
+        public int pixelWidth { get; } = 800;
+        public int pixelHeight { get; } = 450;
         private Vector3 ViewSize => new Vector3(2 * orthographicSize * pixelWidth / pixelHeight, 2 * orthographicSize, 1);
 
         public Vector3 ViewportToWorldPoint(Vector3 point) => transform.position + new Vector3((point.x - 0.5f) * ViewSize.x, (point.y - 0.5f) * ViewSize.y, point.z);
