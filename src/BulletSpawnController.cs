@@ -79,9 +79,9 @@ public class BulletSpawnController : MonoBehaviour
 
         Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         mousePos.z = 0;
-        // Rotation is built from the gun position to the gun-to-cursor vector, both in world space
-        // with z flattened to 0.
-        Quaternion rot = Quaternion.FromToRotation(this.transform.position, this.transform.position - mousePos);
+        // Rotation turns down onto the cursor-to-gun vector, in world space with z flattened to 0,
+        // so the bullet's up points at the cursor from any gun position.
+        Quaternion rot = Quaternion.FromToRotation(Vector3.down, this.transform.position - mousePos);
 
         Spawn(rot);
 

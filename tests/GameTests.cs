@@ -97,6 +97,11 @@ public class GameTests
         Vector3 flown = bullet.position - new Vector3(0, -4);
         Assert.True(flown.y > 0);
         Assert.Equal(3.0 / 5.0, flown.x / flown.y, 3);
+        GameObject.Find("Gun").transform.position = new Vector3(2, -4);
+        Click(-1, 0);
+        Run(0.3f);
+        flown = GameObject.FindObjectsOfType<ConstantForce2D>().Single(b => b.transform != bullet).transform.position - new Vector3(2, -4);
+        Assert.Equal(-3.0 / 4.0, flown.x / flown.y, 3);
 
         for (int i = 0; i < 12; i++)
         {

@@ -62,17 +62,17 @@ namespace IxriFen.ShootyBird.Assets.Scripts.Localization
         public string GetDateString(DateTime s)
         {
             // All formatters use the stored Culture, not the thread culture at call time.
-            return s.ToString(Culture.DateTimeFormat.ShortDatePattern);
+            return s.ToString(Culture.DateTimeFormat.ShortDatePattern, Culture);
         }
 
         public string GetTimeString(DateTime s)
         {
-            return s.ToString(Culture.DateTimeFormat.ShortTimePattern);
+            return s.ToString(Culture.DateTimeFormat.ShortTimePattern, Culture);
         }
 
         public string GetDateTimeString(DateTime s)
         {
-            return s.ToString(Culture.DateTimeFormat.FullDateTimePattern);
+            return s.ToString(Culture.DateTimeFormat.FullDateTimePattern, Culture);
         }
     }
 }
