@@ -15,7 +15,7 @@ namespace IxriFen.ShootyBird.Assets.Scripts.Localization
     public class LocalizationManager
     {
         public CultureInfo Culture { get; set; }
-        private ResourceManager _resourceManger;
+        private ResourceManager _resourceManager;
 
         public LocalizationManager(string cultureCode) : this(new CultureInfo(cultureCode))
         { }
@@ -27,7 +27,7 @@ namespace IxriFen.ShootyBird.Assets.Scripts.Localization
 
             // Resources must be embedded under this exact name in the same assembly as
             // LocalizationManager.
-            _resourceManger = new ResourceManager($"{ns}.{file}", typeof(LocalizationManager).Assembly);
+            _resourceManager = new ResourceManager($"{ns}.{file}", typeof(LocalizationManager).Assembly);
 
             if (culture == null)
             {
@@ -43,7 +43,7 @@ namespace IxriFen.ShootyBird.Assets.Scripts.Localization
 
         public string GetString(string s)
         {
-            var msg = _resourceManger.GetString(s, Culture);
+            var msg = _resourceManager.GetString(s, Culture);
 
             if(msg == null)
             {
