@@ -31,7 +31,7 @@ public class BirdController : MonoBehaviour
 
         if (_isBad)
         {
-            GameManager.Instance.StartGameOverScreeen();
+            GameManager.Instance.StartGameOverScreen();
         }
         else
         {

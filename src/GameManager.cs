@@ -144,7 +144,7 @@ public class GameManager : MonoBehaviour
         Heat = 0;
     }
 
-    public void StartGameOverScreeen()
+    public void StartGameOverScreen()
     {
         _gameState = GameStateEnum.GameOver;
         _mainMenuUi.SetActive(false);

@@ -158,7 +158,7 @@ public class GameTests
             {
                 Assert.DoesNotContain("[Advertisement]", log.ToString());
                 Press("PlayButton");
-                _game.StartGameOverScreeen();
+                _game.StartGameOverScreen();
                 Assert.Equal("High Score:\r\n7", TextOf("GameOverHighScoreText"));
                 Press("MenuButton");
             }
