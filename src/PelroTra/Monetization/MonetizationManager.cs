@@ -56,14 +56,14 @@ namespace PelroTra.Monetization
                 case AdvertisementType.Basic:
                     return _adapter.ShowAdvertisement(type);
                 case AdvertisementType.Rewareded:
-                    bool reuslt = _adapter.ShowAdvertisement(type);
-                    if (reuslt)
+                    bool result = _adapter.ShowAdvertisement(type);
+                    if (result)
                     {
                         // RewardAction must be set before showing a rewarded ad; a null action
                         // throws here, which ShowAdvertisementDontThrow turns into false.
                         RewardAction.Invoke();
                     }
-                    return reuslt;
+                    return result;
                 default:
                     throw new Exception("Invalid AdvertisementType");
             }
