@@ -210,9 +210,7 @@ public class GameManager : MonoBehaviour
         // Every 20 points shortens the minimum spawn gap by 0.1s; e.g. score 60 gives 2.0 - 0.3 =
         // 1.7, never below 0.75.
         int levelAdj = (int)(Score / 20f);
-        float st = _startSpawnTime - ((float)levelAdj * 0.1f);
-
-        return Mathf.Clamp(st, 0.75f, 5.0f);
+        return Mathf.Clamp(_startSpawnTime - levelAdj * 0.1f, 0.75f, 5.0f);
     }
 
     private void GameLoop()

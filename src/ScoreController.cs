@@ -23,8 +23,6 @@ public class ScoreController : MonoBehaviour
     void BuildString()
     {
         // Rebuilt every frame in LateUpdate so the text shows the score after all Update changes.
-        string scoreText = string.Format("Score: {0}", GameManager.Instance.Score);
-
-        _text.text = scoreText;
+        _text.text = string.Format("Score: {0}", GameManager.Instance.Score);
     }
 }
